@@ -1,6 +1,5 @@
 using System.Collections;
 using System.Collections.Generic;
-using Assets.SimpleAndroidNotifications;
 using DG.Tweening;
 using GameDataEditor;
 using TMPro;

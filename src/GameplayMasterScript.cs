@@ -421,13 +421,13 @@ public class GameplayMasterScript : MonoBehaviour
             Player playerScript = player.GetComponent<Player>();
             int playerPosition = playerScript.tilePosition;
 
-            // Range(1, 4) returns 1 to 3, so the fourth spawn point is never used. Rerolling while
-            // the lane equals the player's tile keeps a crate from landing under the player.
-            int spawnIndex = Random.Range(1, 4);
+            // Range(1, 5) returns 1 to 4, one per spawn point. Rerolling while the lane equals
+            // the player's tile keeps a crate from landing under the player.
+            int spawnIndex = Random.Range(1, 5);
 
             while (spawnIndex == playerPosition)
             {
-                spawnIndex = Random.Range(1, 4);
+                spawnIndex = Random.Range(1, 5);
             }
 
             Instantiate(ammoCratePrefab, ammoSpawnPoints[spawnIndex - 1], Quaternion.identity);

@@ -178,9 +178,7 @@ public class LotteryUiScript : MonoBehaviour {
 
         if(ClotheTypeRoll <= 20)
         {
-            // Unlike the other categories, Count-1 with an exclusive max means the last hat is
-            // never drawn.
-            int clotheRoll = Random.Range(0, GameDataScript.hatsdata.ClothList.Count-1);
+            int clotheRoll = Random.Range(0, GameDataScript.hatsdata.ClothList.Count);
             BuildCharacterCard("hat", clotheRoll);
         }
         if(ClotheTypeRoll > 20 && ClotheTypeRoll <= 40)

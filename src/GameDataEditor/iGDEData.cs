@@ -17,6 +17,10 @@ namespace GameDataEditor
 		public IGDEData (string key)
 		{
 			_key = key;
+			// Loads the item: the data file's fields, saved values over them (none for a clone's GUID).
+			Dictionary<string, object> dict;
+			GDEDataManager.Get(_key, out dict);
+			LoadFromDict(_key, dict);
 		}
 		public abstract void UpdateCustomItems (bool rebuildKeyList);
 		public abstract Dictionary<string, object> SaveToDict ();
