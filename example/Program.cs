@@ -144,7 +144,7 @@ public static class Program
             output.WriteLine("ammo " + GameplayMasterScript.Ammo);
             output.WriteLine("lane " + round.player.GetComponent<Player>().tilePosition);
         }
-        foreach (string[] tag in new[] { new[] { "Pet", "pet" }, new[] { "Duck", "duck" }, new[] { "Coin", "coin" }, new[] { "Ammo", "crate" } })
+        foreach (string[] tag in new[] { new[] { "Pet", "pet" }, new[] { "Duck", "duck" }, new[] { "Coin", "coin" }, new[] { "Ammo", "crate" }, new[] { "Snowball", "snowball" } })
         {
             foreach (GameObject go in GameObject.FindGameObjectsWithTag(tag[0]))
             {
@@ -162,6 +162,11 @@ public static class Program
         Button button = go.GetComponent<Button>();
         if (button != null) line += button.interactable ? " enabled" : " disabled";
         TMP_Text text = go.GetComponentInChildren<TMP_Text>();
+        if (go.GetComponent<RectTransform>() == null)
+        {
+            Vector3 p = Camera.main.WorldToScreenPoint(go.transform.position);
+            line += string.Format(CultureInfo.InvariantCulture, " at {0:0} {1:0}", p.x, p.y);
+        }
         AudioSource audio = go.GetComponent<AudioSource>();
         if (audio != null) line += audio.mute ? " muted" : " not muted";
         if (text != null) line += ": " + text.text.Replace("\n", " | ");

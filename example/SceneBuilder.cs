@@ -48,7 +48,7 @@ public class SceneBuilder
         LevelSelectUiScript levels = menuUi.AddComponent<LevelSelectUiScript>();
         menuUi.AddComponent<Animator>().AddClip(null, Event(0.5f, "StartAnimsDone"));
 
-        GameObject options = Obj("Options", menuStage);
+        GameObject options = Obj("OptionsUI", menuStage);
         OptionsUiScript optionsUi = options.AddComponent<OptionsUiScript>();
 
         GameObject models = Obj("Models", menuStage);
@@ -63,7 +63,7 @@ public class SceneBuilder
         {
             GameObject duck = Obj("MenuDuck" + i, menuStage);
             duck.AddComponent<SpriteRenderer>();
-            duck.AddComponent<Rigidbody2D>().gravityScale = 0.2f * i;
+            duck.AddComponent<Rigidbody2D>().gravityScale = 0.05f * i;
             duck.AddComponent<MenuDuckScript>();
         }
 

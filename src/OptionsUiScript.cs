@@ -51,6 +51,8 @@ public class OptionsUiScript : MonoBehaviour
 
     private void SetAudioButtons()
     {
+        // The toggles write musicOn and sfxOn; saving here keeps them across a restart.
+        GameDataEditor.GDEDataManager.Save();
 
 
 
