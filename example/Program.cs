@@ -162,7 +162,7 @@ public static class Program
         Button button = go.GetComponent<Button>();
         if (button != null) line += button.interactable ? " enabled" : " disabled";
         TMP_Text text = go.GetComponentInChildren<TMP_Text>();
-        if (go.GetComponent<RectTransform>() == null)
+        if (go.GetComponent<Renderer>() != null || go.GetComponent<ParticleSystem>() != null)
         {
             Vector3 p = Camera.main.WorldToScreenPoint(go.transform.position);
             line += string.Format(CultureInfo.InvariantCulture, " at {0:0} {1:0}", p.x, p.y);

@@ -1,9 +1,11 @@
 using System;
 using System.Collections.Generic;
 using System.IO;
+using System.Linq;
 using System.Reflection;
 using System.Runtime.ExceptionServices;
 using System.Runtime.Loader;
+using System.Text.RegularExpressions;
 
 /// <summary>
 /// The game keeps state in statics that only a new start clears, so each run starts afresh: the
@@ -81,16 +83,31 @@ public static class GameRun
     /// <summary>
     /// Runs the example on the actions, one a line.
     /// </summary>
-    public static string Play(string actions, string save = null, string platform = "android")
+    public static string Play(string actions, string save = null, string platform = "android", int seed = 1)
     {
         Queue<string> lines = new Queue<string>(actions.Split('\n'));
-        return Play(output => lines.Count == 0 ? null : lines.Dequeue(), save, platform);
+        return Play(output => Aim(lines.Count == 0 ? null : lines.Dequeue(), output), save, platform, seed);
+    }
+
+    /// <summary>
+    /// "{duck}" in an action stands for the screen point of the lowest duck the last "show"
+    /// printed, "{duck:-80}" for that point 80 pixels lower.
+    /// </summary>
+    static string Aim(string action, string output)
+    {
+        Match aim = action == null ? Match.Empty : Regex.Match(action, @"\{duck(?::(-?\d+))?\}");
+        if (!aim.Success) return action;
+        Match duck = Regex.Matches(output.Substring(output.LastIndexOf("> show")), @"duck at (-?\d+) (-?\d+)")
+            .OrderBy(m => int.Parse(m.Groups[2].Value)).FirstOrDefault();
+        if (duck == null) return "wait 0.1";
+        int y = int.Parse(duck.Groups[2].Value) + (aim.Groups[1].Success ? int.Parse(aim.Groups[1].Value) : 0);
+        return action.Replace(aim.Value, duck.Groups[1].Value + " " + y);
     }
 
     /// <summary>
     /// Runs the example with the next action chosen from what it printed so far.
     /// </summary>
-    public static string Play(Func<string, string> next, string save = null, string platform = "android")
+    public static string Play(Func<string, string> next, string save = null, string platform = "android", int seed = 1)
     {
         Context context = new Context();
         try
@@ -98,7 +115,7 @@ public static class GameRun
             Assembly tests = context.LoadFromAssemblyName(new AssemblyName("Tests"));
             StringWriter output = new StringWriter();
             Actions actions = new Actions(() => next(output.ToString()), hook => Call(tests, hook, null));
-            string[] args = { "--save", save ?? Save(), "--platform", platform };
+            string[] args = { "--save", save ?? Save(), "--platform", platform, "--seed", seed.ToString() };
             Call(tests, "GameRun.Start", new object[] { args, actions, output });
             return output.ToString();
         }

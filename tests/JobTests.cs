@@ -32,32 +32,6 @@ public class JobTests
         return line == null ? null : line.Substring(label.Length + 1).Trim();
     }
 
-    /// <summary>
-    /// Plays the actions before, then keeps the ducks up for the given seconds by throwing at the
-    /// lowest duck after each "show", then plays the actions after.
-    /// </summary>
-    public static Func<string, string> KeepUp(string before, float seconds, string after)
-    {
-        var script = new System.Collections.Generic.Queue<string>(before.Split('\n'));
-        var rest = new System.Collections.Generic.Queue<string>(after.Split('\n'));
-        int throws = (int)(seconds / 0.55f);
-        bool aim = false;
-        return output =>
-        {
-            if (script.Count > 0) return script.Dequeue();
-            if (aim)
-            {
-                aim = false;
-                throws--;
-                var ducks = Regex.Matches(output.Substring(output.LastIndexOf("> show")), @"duck at (-?\d+) (-?\d+)")
-                    .Select(m => (x: int.Parse(m.Groups[1].Value), y: int.Parse(m.Groups[2].Value))).OrderBy(d => d.y).ToList();
-                if (ducks.Count > 0) return "touch " + ducks[0].x + " " + (ducks[0].y - 80);
-            }
-            if (throws > 0) { aim = true; return "show"; }
-            return rest.Count > 0 ? rest.Dequeue() : null;
-        };
-    }
-
     [Fact]
     public void J1_StartOpensTheMenuWithANewPlayersData()
     {

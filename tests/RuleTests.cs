@@ -1,0 +1,242 @@
+using System;
+using System.Collections.Generic;
+using System.Linq;
+using System.Reflection;
+using Xunit;
+using UnityEngine;
+using static GameRun;
+using static JobTests;
+
+/// <summary>
+/// The rules, branches and error paths that the jobs rest on, grouped by part.
+/// </summary>
+public class RuleTests
+{
+    static string Today = "\"dateLastSeen\": \"" + DateTime.Today.ToString() + "\"";
+
+    public static void Score799() { Find<GameplayMasterScript>().score = 799; }
+    public static void Score800() { Find<GameplayMasterScript>().score = 800; }
+    public static void Score1000() { Find<GameplayMasterScript>().score = 1000; }
+    public static void Ammo1() { GameplayMasterScript.Ammo = 1; }
+    public static void Ammo95() { GameplayMasterScript.Ammo = 95; }
+    public static void PayPet2() { UM_InAppPurchaseManager.MarkPaidForTest("pet2"); }
+    public static void PaySet3() { UM_InAppPurchaseManager.MarkPaidForTest("hatchar3"); }
+
+    [Fact]
+    public void ScoreByHitZone()
+    {
+        string body = Play("tap Play\nshow\ntouch {duck:-80}\nwait 1\nshow", Onboarded());
+        Assert.Equal("1", Last(body, "score"));
+        // Thrown down at a duck near the floor, the ball strikes above its centre: the head.
+        string head = Play("tap Play\nwait 3.6\nshow\ntouch {duck:30}\nshow", Onboarded());
+        Assert.Equal("2", Last(head, "score"));
+    }
+
+    [Fact]
+    public void LevelUnlocksAndHighscoresPerLevel()
+    {
+        string save = Onboarded();
+        string unlocked = Play("tap Play\nhook RuleTests.Score800\nwait 10\nshow", save);
+        Assert.Contains("UnlockAchievement unlocklevel2", unlocked);
+        Assert.Contains("SubmitScore meadows 800", unlocked);
+        Assert.Contains("\"level2unlocked\": true", Saved(save));
+        Assert.Contains("\"newLevelUnlocked\": 1", Saved(save));
+
+        string below = Onboarded();
+        Assert.DoesNotContain("unlocklevel2", Play("tap Play\nhook RuleTests.Score799\nwait 10", below));
+        Assert.DoesNotContain("level2unlocked", Saved(below));
+
+        string level1 = Onboarded("\"GameData\": {\"currentLevel\": 1, \"level2unlocked\": true, \"highscore\": 5}");
+        string blizzard = Play("tap Play\nhook RuleTests.Score1000\nwait 10\nshow", level1);
+        Assert.Contains("UnlockAchievement unlocklevel3", blizzard);
+        Assert.Contains("SubmitScore blizzard 1000", blizzard);
+        Assert.Contains("\"highscore2\": 1000", Saved(level1));
+        Assert.Contains("\"highscore\": 5", Saved(level1));
+        Assert.Contains("text NewHighscore", blizzard);
+        Assert.DoesNotContain("text NewHighscore", Play("tap Play\nwait 10\nshow", level1));
+    }
+
+    [Fact]
+    public void AmmoWarningsEmptyThrowsAndCrates()
+    {
+        string output = Play(@"tap Play
+hook RuleTests.Ammo1
+wait 0.1
+show LowAmmo
+touch 540 1500
+show LowAmmo
+show Bubble22
+touch 540 1500
+wait 0.2
+show
+hook RuleTests.Ammo95
+swipe right
+swipe right
+show
+wait 4
+show Bubble22", Onboarded());
+        Assert.Contains("LowAmmo shown: LOW ON SNOWBALLS", output);
+        Assert.Contains("LowAmmo shown: <#DD1515FF>OUT OF SNOWBALLS", output);
+        Assert.Contains("Bubble22 shown", output);
+        Assert.Equal("0", Last(Section(output, "wait 0.2", "swipe"), "ammo"));
+        Assert.DoesNotContain("snowball at", Section(output, "wait 0.2", "swipe"));
+        Assert.Contains("Bubble22 hidden", output);
+        Assert.Equal("100", Last(output, "ammo"));
+    }
+
+    /// <summary>
+    /// Spawns crates with the player in each lane, as the round's spawner does.
+    /// </summary>
+    public static void CrateLanes()
+    {
+        GameplayMasterScript game = Find<GameplayMasterScript>();
+        Player player = game.player.GetComponent<Player>();
+        MethodInfo spawn = typeof(GameplayMasterScript).GetMethod("SpawnCrate", BindingFlags.NonPublic | BindingFlags.Instance);
+        HashSet<GameObject> seen = new HashSet<GameObject>(GameObject.FindGameObjectsWithTag("Ammo"));
+        HashSet<int> lanes = new HashSet<int>();
+        float[] xs = { -3.46f, -1.23f, 1.23f, 3.46f };
+        for (int lane = 1; lane <= 4; lane++)
+        {
+            player.tilePosition = lane;
+            for (int i = 0; i < 30; i++)
+            {
+                GameplayMasterScript.AmmoCrateAcitve = false;
+                spawn.Invoke(game, null);
+                GameObject crate = GameObject.FindGameObjectsWithTag("Ammo").Single(c => seen.Add(c));
+                int crateLane = Array.FindIndex(xs, x => Mathf.Approximately(x, crate.transform.position.x)) + 1;
+                Assert.NotEqual(lane, crateLane);
+                lanes.Add(crateLane);
+            }
+        }
+        Assert.Equal(new[] { 1, 2, 3, 4 }, lanes.OrderBy(l => l));
+    }
+
+    [Fact]
+    public void CratesCoverAllLanesButThePlayers()
+    {
+        Play("tap Play\nhook RuleTests.CrateLanes", Onboarded());
+    }
+
+    [Fact]
+    public void LanesStayWithinOneToFour()
+    {
+        string output = Play("tap Play\nswipe right\nswipe right\nswipe right\nshow\nswipe left\nswipe left\nswipe left\nswipe left\nshow", Onboarded());
+        Assert.Equal("4", Last(Section(output, "swipe right", "swipe left"), "lane"));
+        Assert.Equal("1", Last(output, "lane"));
+    }
+
+    [Fact]
+    public void DailyCardIsFreeAndPaidPackCanGiveTheNinthHat()
+    {
+        string output = Play("tap lLottery\ntap Daily\nwait 2\nshow Daily\ntap Daily", Onboarded("\"GameData\": {\"gold\": 300}"));
+        Assert.Contains("Daily hidden", output);
+        Assert.Contains("Daily is not shown", output);
+
+        string save = Onboarded("\"GameData\": {\"gold\": 200, \"isNewDay\": false, " + Today + "}");
+        string paid = Play("tap lLottery\nshow Daily\ntap BuyPack\nwait 2\nshow lCharNew\nshow HatsNew", save, seed: 26);
+        Assert.Contains("Daily hidden", paid);
+        Assert.Contains("Hat number 8", paid);
+        Assert.Contains("lCharNew shown", paid);
+        Assert.Contains("HatsNew shown", paid);
+        Assert.Equal("0", Last(Play("show", save), "coins"));
+    }
+
+    [Fact]
+    public void UpgradeUnlocksAbilitiesAndStopsAtMax()
+    {
+        string output = Play(@"tap lPet
+tap Upgrade
+show AbilityIcon1
+show AbilityIcon2
+show UpgradePrice
+show Coins", Onboarded("\"GameData\": {\"gold\": 2000}, \"PetData\": {\"level\": 9}"));
+        Assert.Contains("AbilityIcon1 shown enabled: COOLDOWN | <size=20>12.5 SEC", output);
+        Assert.Contains("AbilityIcon2 shown enabled: COOLDOWN | <size=20>55 SEC", output);
+        Assert.Contains("UpgradePrice shown: 400", output);
+        Assert.Equal("1640", Last(output, "Coins shown:"));
+
+        string max = Play(@"tap lPet
+show AbilityIcon4
+tap Upgrade
+show AbilityIcon4
+show UpgradePrice
+tap Upgrade
+show Coins", Onboarded("\"GameData\": {\"gold\": 2000}, \"PetData\": {\"level\": 29}"));
+        Assert.Contains("AbilityIcon4 shown disabled: @LVL 30", max);
+        Assert.Contains("AbilityIcon4 shown enabled: COOLDOWN | <size=20>65 SEC", max);
+        Assert.Contains("UpgradePrice shown: MAX", max);
+        Assert.Contains("Coins shown: 840", max);
+    }
+
+    [Fact]
+    public void PurchasesMarkedPaidUnlock()
+    {
+        string save = Onboarded();
+        string pet = Play("hook RuleTests.PayPet2\ntap lPet\ntap PetNext\ntap PetBuy\nshow PetBuy\ntap lChar\ntap lPet\nshow PetDescription", save);
+        Assert.Contains("purchase pet2 paid", pet);
+        Assert.Contains("PetBuy hidden", pet);
+        Assert.Contains("Name: <b>Blue</b>", Section(pet, "tap lChar"));
+
+        string outfit = Play("hook RuleTests.PaySet3\ntap Hats\ntap Set3\ntap BuyOutfit\ntap Set1\ntap Set3\nshow CharacterSet", save);
+        Assert.Contains("purchase hatchar3 paid", outfit);
+        Assert.Contains("Amy Lee</b><size=50%> | <#769BA3FF>Character-Set 4/4", outfit);
+    }
+
+    [Fact]
+    public void NavMarkersFollowWhatWaits()
+    {
+        string none = Play("show lLotteryNew\nshow lPetNew\nshow lCharNew\nshow lPlayNew", Onboarded("\"GameData\": {\"isNewDay\": false, " + Today + "}"));
+        Assert.Contains("lLotteryNew hidden", none);
+        Assert.Contains("lPetNew hidden", none);
+        Assert.Contains("lCharNew hidden", none);
+        Assert.Contains("lPlayNew hidden", none);
+
+        string waiting = Play("show lLotteryNew\nshow lPetNew\nshow lCharNew\nshow BodiesNew",
+            Onboarded("\"GameData\": {\"gold\": 5}, \"Body2\": {\"isNew\": true, \"isUnlocked\": true}"));
+        Assert.Contains("lLotteryNew shown", waiting);
+        Assert.Contains("lPetNew shown", waiting);
+        Assert.Contains("lCharNew shown", waiting);
+        Assert.Contains("BodiesNew shown", waiting);
+    }
+
+    [Fact]
+    public void OnboardingResumesItsStepAndEnds()
+    {
+        string save = Save("{\"Tutorials\": {\"activeTutorial\": 19}}");
+        string output = Play("show\ntap Bubble20\ntap Bubble21\nshow\ntap lPlay\ntap Play\nshow", save);
+        Assert.Contains("Bubble20", Last(Section(output, "show", "tap"), "buttons"));
+        Assert.DoesNotContain("Bubble", Last(output, "buttons"));
+        Assert.Contains("Pause", Last(output, "buttons"));
+        Assert.Contains("\"boadingCompleted\": true", Saved(save));
+    }
+
+    [Fact]
+    public void AbilitiesNeedUnlockAndCharge()
+    {
+        string locked = Play("hook JobTests.QuickAbilities\ntap Play\nwait 1.5\ntap Catch\nwait 1\nshow", Onboarded());
+        Assert.Equal("470 250", Last(locked, "pet at"));
+
+        string output = Play(@"hook JobTests.QuickAbilities
+tap Play
+wait 1.5
+tap Catch
+wait 0.3
+show
+wait 2
+show
+tap Fart
+show Fart(Clone)
+wait 5
+show
+wait 1
+show Fart(Clone)", Onboarded("\"PetData\": {\"level\": 30}"));
+        string chase = Section(output, "wait 0.3", "wait 2");
+        string caught = Section(output, "wait 2", "tap Fart");
+        Assert.InRange(int.Parse(Last(chase, "pet at").Split(' ')[0]), 530, 550);
+        Assert.InRange(int.Parse(Last(caught, "pet at").Split(' ')[0]), 470, 529);
+        Assert.True(int.Parse(Last(caught, "duck at").Split(' ')[1]) > int.Parse(Last(chase, "duck at").Split(' ')[1]));
+        Assert.Contains("Fart(Clone) shown", output);
+        Assert.Contains("duck at", Section(output, "wait 5", "wait 1"));
+        Assert.Contains("no object Fart(Clone)", output);
+    }
+}
