@@ -1,9 +1,7 @@
 using System;
-using System.Globalization;
 using System.Linq;
 using System.Text.RegularExpressions;
 using Xunit;
-using GameDataEditor;
 using static GameRun;
 
 /// <summary>
@@ -128,7 +126,7 @@ show", Onboarded());
         string save = Onboarded();
         string output = Play(@"tap Play
 wait 10
-hook JobTests.FourCoins
+hook Hooks.FourCoins
 tap RewardPromo
 tap RewardPromo
 show RewardPromo
@@ -174,20 +172,11 @@ show", Onboarded());
         Assert.DoesNotContain("duck at", home);
     }
 
-    /// <summary>
-    /// Charges every ability within a second, as a test's own call on the abilities' items.
-    /// </summary>
-    public static void QuickAbilities()
-    {
-        foreach (string key in new[] { GameDataEditor.GDEItemKeys.Ability_AbilityCatch, GameDataEditor.GDEItemKeys.Ability_AbilityCollect1, GameDataEditor.GDEItemKeys.Ability_AbilityFart, GameDataEditor.GDEItemKeys.Ability_AbilityShoot })
-            new GameDataEditor.GDEAbilityData(key).reloadTime = 1f;
-    }
-
     [Fact]
     public void J7_AbilitiesActWhenUnlockedAndCharged()
     {
         string save = Onboarded("\"PetData\": {\"level\": 30}");
-        string output = Play(@"hook JobTests.QuickAbilities
+        string output = Play(@"hook Hooks.QuickAbilities
 tap Play
 tap Shoot
 wait 0.9
@@ -406,52 +395,10 @@ show Coins", Onboarded());
     public void J16_GameDataLoadsSavesResetsAndClones()
     {
         string save = Save();
-        Fresh("JobTests.DataFirstStart", save);
+        Fresh("Hooks.DataFirstStart", save);
         Assert.Contains("\"gold\": 250", Saved(save));
         Assert.DoesNotContain("highscore", Saved(save));
-        Fresh("JobTests.DataSecondStart", save);
-    }
-
-    public static void DataFirstStart(string save)
-    {
-        UnityEngine.Application.persistentDataPath = save;
-        GDEDataManager.Init("gde_data");
-        GDEGameDataData data = new GDEGameDataData(GDEItemKeys.GameData_GameData);
-        Assert.True(data.musicOn);
-        Assert.Equal(5, data.currentCardPackCost);
-        Assert.Equal(9, new GDEClothCategoryData(GDEItemKeys.ClothCategory_Hats).ClothList.Count);
-        data.gold = 250;
-
-        GDEGameDataData clone = data.ShallowClone();
-        clone.gold = 7;
-        Assert.Equal(250, data.gold);
-        GDEOnBoardingData tutorials = new GDEOnBoardingData(GDEItemKeys.OnBoarding_Tutorials);
-        GDEOnBoardingData deep = tutorials.DeepClone();
-        deep.tuts[0].done = true;
-        Assert.False(tutorials.tuts[0].done);
-        Assert.True(new GDETutorialData(deep.tuts[0].key).done);
-
-        GDEGameDataData copy = new GDEGameDataData("copy");
-        copy.LoadFromJson("copy", data.ToJson());
-        Assert.Equal(250, copy.gold);
-        Assert.True(copy.musicOn);
-        GDEDataManager.Save();
-    }
-
-    public static void DataSecondStart(string save)
-    {
-        UnityEngine.Application.persistentDataPath = save;
-        GDEDataManager.Init("gde_data");
-        GDEGameDataData data = new GDEGameDataData(GDEItemKeys.GameData_GameData);
-        Assert.Equal(250, data.gold);
-        data.Reset_gold();
-        Assert.Equal(0, data.gold);
-        data.highscore = 3;
-        data.musicOn = false;
-        data.ResetAll();
-        Assert.Equal(0, data.highscore);
-        Assert.True(data.musicOn);
-        Assert.Equal(0, new GDEGameDataData(GDEItemKeys.GameData_GameData).highscore);
+        Fresh("Hooks.DataSecondStart", save);
     }
 
     [Fact]
@@ -477,15 +424,5 @@ show ScoreLabel(Clone)", Onboarded());
         Assert.Contains("no object SnowPfx(Clone)", output);
         Assert.Contains("ScoreLabel(Clone) shown", output);
         Assert.Contains("no object ScoreLabel(Clone)", Section(output, "wait 1"));
-    }
-
-    public static T Find<T>() where T : UnityEngine.Component
-    {
-        return UnityEngine.Host.Objects.Select(o => o.GetComponent<T>()).First(c => c != null);
-    }
-
-    public static void FourCoins()
-    {
-        Find<GameplayMasterScript>().coinsCollected = 4;
     }
 }

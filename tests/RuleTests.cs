@@ -1,9 +1,6 @@
 using System;
-using System.Collections.Generic;
 using System.Linq;
-using System.Reflection;
 using Xunit;
-using UnityEngine;
 using static GameRun;
 using static JobTests;
 
@@ -13,14 +10,6 @@ using static JobTests;
 public class RuleTests
 {
     static string Today = "\"dateLastSeen\": \"" + DateTime.Today.ToString() + "\"";
-
-    public static void Score799() { Find<GameplayMasterScript>().score = 799; }
-    public static void Score800() { Find<GameplayMasterScript>().score = 800; }
-    public static void Score1000() { Find<GameplayMasterScript>().score = 1000; }
-    public static void Ammo1() { GameplayMasterScript.Ammo = 1; }
-    public static void Ammo95() { GameplayMasterScript.Ammo = 95; }
-    public static void PayPet2() { UM_InAppPurchaseManager.MarkPaidForTest("pet2"); }
-    public static void PaySet3() { UM_InAppPurchaseManager.MarkPaidForTest("hatchar3"); }
 
     [Fact]
     public void ScoreByHitZone()
@@ -36,18 +25,18 @@ public class RuleTests
     public void LevelUnlocksAndHighscoresPerLevel()
     {
         string save = Onboarded();
-        string unlocked = Play("tap Play\nhook RuleTests.Score800\nwait 10\nshow", save);
+        string unlocked = Play("tap Play\nhook Hooks.Score800\nwait 10\nshow", save);
         Assert.Contains("UnlockAchievement unlocklevel2", unlocked);
         Assert.Contains("SubmitScore meadows 800", unlocked);
         Assert.Contains("\"level2unlocked\": true", Saved(save));
         Assert.Contains("\"newLevelUnlocked\": 1", Saved(save));
 
         string below = Onboarded();
-        Assert.DoesNotContain("unlocklevel2", Play("tap Play\nhook RuleTests.Score799\nwait 10", below));
+        Assert.DoesNotContain("unlocklevel2", Play("tap Play\nhook Hooks.Score799\nwait 10", below));
         Assert.DoesNotContain("level2unlocked", Saved(below));
 
         string level1 = Onboarded("\"GameData\": {\"currentLevel\": 1, \"level2unlocked\": true, \"highscore\": 5}");
-        string blizzard = Play("tap Play\nhook RuleTests.Score1000\nwait 10\nshow", level1);
+        string blizzard = Play("tap Play\nhook Hooks.Score1000\nwait 10\nshow", level1);
         Assert.Contains("UnlockAchievement unlocklevel3", blizzard);
         Assert.Contains("SubmitScore blizzard 1000", blizzard);
         Assert.Contains("\"highscore2\": 1000", Saved(level1));
@@ -60,7 +49,7 @@ public class RuleTests
     public void AmmoWarningsEmptyThrowsAndCrates()
     {
         string output = Play(@"tap Play
-hook RuleTests.Ammo1
+hook Hooks.Ammo1
 wait 0.1
 show LowAmmo
 touch 540 1500
@@ -69,7 +58,7 @@ show Bubble22
 touch 540 1500
 wait 0.2
 show
-hook RuleTests.Ammo95
+hook Hooks.Ammo95
 swipe right
 swipe right
 show
@@ -84,37 +73,10 @@ show Bubble22", Onboarded());
         Assert.Equal("100", Last(output, "ammo"));
     }
 
-    /// <summary>
-    /// Spawns crates with the player in each lane, as the round's spawner does.
-    /// </summary>
-    public static void CrateLanes()
-    {
-        GameplayMasterScript game = Find<GameplayMasterScript>();
-        Player player = game.player.GetComponent<Player>();
-        MethodInfo spawn = typeof(GameplayMasterScript).GetMethod("SpawnCrate", BindingFlags.NonPublic | BindingFlags.Instance);
-        HashSet<GameObject> seen = new HashSet<GameObject>(GameObject.FindGameObjectsWithTag("Ammo"));
-        HashSet<int> lanes = new HashSet<int>();
-        float[] xs = { -3.46f, -1.23f, 1.23f, 3.46f };
-        for (int lane = 1; lane <= 4; lane++)
-        {
-            player.tilePosition = lane;
-            for (int i = 0; i < 30; i++)
-            {
-                GameplayMasterScript.AmmoCrateAcitve = false;
-                spawn.Invoke(game, null);
-                GameObject crate = GameObject.FindGameObjectsWithTag("Ammo").Single(c => seen.Add(c));
-                int crateLane = Array.FindIndex(xs, x => Mathf.Approximately(x, crate.transform.position.x)) + 1;
-                Assert.NotEqual(lane, crateLane);
-                lanes.Add(crateLane);
-            }
-        }
-        Assert.Equal(new[] { 1, 2, 3, 4 }, lanes.OrderBy(l => l));
-    }
-
     [Fact]
     public void CratesCoverAllLanesButThePlayers()
     {
-        Play("tap Play\nhook RuleTests.CrateLanes", Onboarded());
+        Play("tap Play\nhook Hooks.CrateLanes", Onboarded());
     }
 
     [Fact]
@@ -172,12 +134,12 @@ show Coins", Onboarded("\"GameData\": {\"gold\": 2000}, \"PetData\": {\"level\":
     public void PurchasesMarkedPaidUnlock()
     {
         string save = Onboarded();
-        string pet = Play("hook RuleTests.PayPet2\ntap lPet\ntap PetNext\ntap PetBuy\nshow PetBuy\ntap lChar\ntap lPet\nshow PetDescription", save);
+        string pet = Play("hook Hooks.PayPet2\ntap lPet\ntap PetNext\ntap PetBuy\nshow PetBuy\ntap lChar\ntap lPet\nshow PetDescription", save);
         Assert.Contains("purchase pet2 paid", pet);
         Assert.Contains("PetBuy hidden", pet);
         Assert.Contains("Name: <b>Blue</b>", Section(pet, "tap lChar"));
 
-        string outfit = Play("hook RuleTests.PaySet3\ntap Hats\ntap Set3\ntap BuyOutfit\ntap Set1\ntap Set3\nshow CharacterSet", save);
+        string outfit = Play("hook Hooks.PaySet3\ntap Hats\ntap Set3\ntap BuyOutfit\ntap Set1\ntap Set3\nshow CharacterSet", save);
         Assert.Contains("purchase hatchar3 paid", outfit);
         Assert.Contains("Amy Lee</b><size=50%> | <#769BA3FF>Character-Set 4/4", outfit);
     }
@@ -213,10 +175,10 @@ show Coins", Onboarded("\"GameData\": {\"gold\": 2000}, \"PetData\": {\"level\":
     [Fact]
     public void AbilitiesNeedUnlockAndCharge()
     {
-        string locked = Play("hook JobTests.QuickAbilities\ntap Play\nwait 1.5\ntap Catch\nwait 1\nshow", Onboarded());
+        string locked = Play("hook Hooks.QuickAbilities\ntap Play\nwait 1.5\ntap Catch\nwait 1\nshow", Onboarded());
         Assert.Equal("470 250", Last(locked, "pet at"));
 
-        string output = Play(@"hook JobTests.QuickAbilities
+        string output = Play(@"hook Hooks.QuickAbilities
 tap Play
 wait 1.5
 tap Catch
