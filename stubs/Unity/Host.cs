@@ -29,7 +29,7 @@ namespace UnityEngine
         internal static int frame;
         static long nextId;
 
-        // Starts a new scene: the previous one is dropped without messages, time and input reset.
+        // Objects made from now until LoadScene wait for it before they wake.
         public static void BeginScene()
         {
             loading = true;
