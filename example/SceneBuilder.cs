@@ -73,7 +73,7 @@ public class SceneBuilder
         player.transform.position = new Vector3(-1.23f, -6.92f, 0);
         player.tilePosition = 2;
         player.gameObject.AddComponent<Rigidbody2D>().gravityScale = 0;
-        player.gameObject.AddComponent<BoxCollider2D>().size = new Vector2(1.2f, 2.5f);
+        player.gameObject.AddComponent<BoxCollider2D>().size = new Vector2(2f, 2.5f);
 
         GameObject snowball = Prefab("Snowball", "Snowball");
         snowball.AddComponent<SpriteRenderer>();

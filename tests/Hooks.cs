@@ -17,11 +17,6 @@ public static class Hooks
         return UnityEngine.Host.Objects.Select(o => o.GetComponent<T>()).First(c => c != null);
     }
 
-    public static void FourCoins()
-    {
-        Find<GameplayMasterScript>().coinsCollected = 4;
-    }
-
     public static void Score799() { Find<GameplayMasterScript>().score = 799; }
     public static void Score800() { Find<GameplayMasterScript>().score = 800; }
     public static void Score1000() { Find<GameplayMasterScript>().score = 1000; }

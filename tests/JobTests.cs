@@ -100,12 +100,16 @@ swipe right
 touch 540 1580
 show
 wait 1
+show
+wait 2
 show", Onboarded());
         Assert.Equal("1", Last(output.Substring(0, output.IndexOf("> touch")), "lane"));
         Assert.Equal("2", Last(output, "lane"));
         Assert.Equal("49", Last(output, "ammo"));
         Assert.Equal("1", Last(output, "score"));
-        Assert.Contains("coin at", Section(output, "wait 1"));
+        Assert.Contains("coin at", Section(output, "wait 1", "wait 2"));
+        Assert.Equal("1", Last(output, "coins"));
+        Assert.Contains("text GameCoins: 1", Section(output, "wait 2"));
     }
 
     [Fact]
@@ -125,8 +129,8 @@ show", Onboarded());
     {
         string save = Onboarded();
         string output = Play(@"tap Play
+touch 540 1580
 wait 10
-hook Hooks.FourCoins
 tap RewardPromo
 tap RewardPromo
 show RewardPromo
@@ -137,11 +141,11 @@ show
 wait 10
 key escape
 show", save);
-        Assert.Contains("EndCoins shown: 12", output);
+        Assert.Contains("EndCoins shown: 3", output);
         Assert.Contains("RewardPromo hidden", output);
         Assert.Contains("ShareMedia", output);
         Assert.Contains("duck at", Section(output, "tap Replay"));
-        Assert.Equal("8", Last(output, "coins"));
+        Assert.Equal("3", Last(output, "coins"));
         Assert.Contains("lLottery", Last(output, "buttons"));
     }
 
