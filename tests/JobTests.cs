@@ -78,6 +78,7 @@ show", save);
         Assert.Contains("crate at", Section(output, "tap Bubble6", "swipe"));
         Assert.Contains("Bubble8", Last(Section(output, "swipe left", "tap Bubble8"), "buttons"));
         Assert.Contains("duck at", Section(output, "tap Bubble9", "wait"));
+        Assert.Contains("crate at", Section(output, "tap Bubble9", "wait"));
         Assert.Contains("lLottery shown disabled", Section(output, "tap Home"));
         Assert.Contains("text CardRarity: RARE", output);
         Assert.Contains("Bubble13", Last(output, "buttons"));
@@ -391,7 +392,10 @@ show Coins", Onboarded());
         Assert.DoesNotContain("MenuMusic", Section(output, "tap Play", "key"));
         Assert.EndsWith("> key escape\nquit\n", output.Replace("\r", ""));
 
-        Assert.DoesNotContain("signed in", Play("show"));
+        string fresh = Play("show\ntap Achievements\ntap Achievements");
+        Assert.DoesNotContain("signed in", Section(fresh, "show", "tap"));
+        Assert.Contains("signed in", Section(fresh, "tap Achievements", "tap Achievements"));
+        Assert.Contains("show achievements", fresh);
         Assert.Contains("signed in", Play("show", null, "ios"));
     }
 
