@@ -143,7 +143,7 @@ public class SceneBuilder
         end.ioSShareButton = Btn("ShareIos", endScreen, end.ShareScreenShot);
         end.androidShareButton = Btn("ShareAndroid", endScreen, end.ShareScreenShot);
         end.homeBtnGo = Btn("Home", endScreen, end.ReturnToMainScreen);
-        Btn("Replay", endScreen, end.Replay);
+        GameObject replay = Btn("Replay", endScreen, end.Replay);
         Marker("HomeNew", end.homeBtnGo);
         end.rewardPromo = Ui("RewardPromo", endScreen);
         endScreen.SetActive(false);
@@ -173,7 +173,9 @@ public class SceneBuilder
         Obj("Label", label).AddComponent<TextMeshPro>().gameObject.AddComponent<LocalScoreTextScript>();
         GameObject duckPrefab = Prefab("Duck", "Duck");
         duckPrefab.AddComponent<SpriteRenderer>();
-        duckPrefab.AddComponent<Rigidbody2D>().gravityScale = 0.15f;
+        Rigidbody2D duckBody = duckPrefab.AddComponent<Rigidbody2D>();
+        duckBody.gravityScale = 0.15f;
+        duckBody.mass = 2f;
         duckPrefab.AddComponent<BoxCollider2D>().size = new Vector2(1.2f, 1.2f);
         DuckScript duckScript = duckPrefab.AddComponent<DuckScript>();
         duckScript.applyInitForce = true;
@@ -324,6 +326,7 @@ public class SceneBuilder
         TutorialStageScript tut = tutorial.AddComponent<TutorialStageScript>();
         tut.gameplay = gameplay;
         tut.gameStage = gameStage;
+        tut.replayButton = replay;
         tut.bubbles = new GameObject[23];
         // A tap on a sequence bubble moves the tutorial on; the pack step's bubble opens the pack;
         // the crate step, the practice round, its end screen and the tips move on by themselves.
@@ -337,6 +340,7 @@ public class SceneBuilder
         }
         gameplay.tutScript = tut;
         lottery.tutScript = tut;
+        foreach (AbilityScript ability in abilityManager.AbilityScripts) ability.tutScript = tut;
     }
 
     Player BuildPlayer(string name, GameObject parent)

@@ -1,4 +1,5 @@
 using UnityEngine;
+using UnityEngine.UI;
 using GameDataEditor;
 
 /// <summary>
@@ -18,14 +19,18 @@ public class AbilityScript : MonoBehaviour
     /// </summary>
     public string abilityKey;
 
+    public TutorialStageScript tutScript;
 
     private float charge = 0f;
     private float reloadTime = 1f;
+    private bool unlocked = false;
 
     public void OnEnable()
     {
         // Read on each round's start, since pet upgrades in the menu change the reload time.
-        reloadTime = new GDEAbilityData(abilityKey).reloadTime;
+        GDEAbilityData abilityData = new GDEAbilityData(abilityKey);
+        reloadTime = abilityData.reloadTime;
+        unlocked = abilityData.isUnlocked;
         charge = 0f;
     }
 
@@ -38,6 +43,17 @@ public class AbilityScript : MonoBehaviour
         if (GameDataScript.GameplayActive && charge < reloadTime)
         {
             charge = Mathf.Min(charge + Time.deltaTime, reloadTime);
+        }
+
+        // The button takes a tap only when the ability can run, so the manager doesn't turn the
+        // others off for nothing; the first ready ability shows the charged tip once.
+        bool ready = unlocked && charge >= reloadTime;
+        GetComponent<Button>().interactable = ready;
+        if (ready && !GameDataScript.tutorialData.tuts[22].done)
+        {
+            tutScript.createTutorial(22, false);
+            GameDataScript.tutorialData.tuts[22].done = true;
+            GDEDataManager.Save();
         }
 
         // The pet leaves the behaviour by itself after a catch or when the fart cloud ends.

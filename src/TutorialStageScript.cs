@@ -32,6 +32,11 @@ public class TutorialStageScript : MonoBehaviour
     public GameplayMasterScript gameplay;
     public GameObject gameStage;
 
+    /// <summary>
+    /// The end screen's Replay, hidden in the step that sends the player home.
+    /// </summary>
+    public GameObject replayButton;
+
     public int crateTutorial = 6;
 
     // Fixed by GameplayMasterScript.InitGame and ShowEndScreen (9) and the length of the sequence.
@@ -140,6 +145,7 @@ public class TutorialStageScript : MonoBehaviour
 
     void ShowStep(int step)
     {
+        replayButton.SetActive(step != endScreenTutorial);
         if (step == crateTutorial)
         {
             cratesCreated = false;

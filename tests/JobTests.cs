@@ -69,6 +69,7 @@ tap Bubble9
 show
 wait 10
 show lLottery
+tap Replay
 tap Home
 wait 1
 show lLottery
@@ -79,6 +80,7 @@ show", save);
         Assert.Contains("Bubble8", Last(Section(output, "swipe left", "tap Bubble8"), "buttons"));
         Assert.Contains("duck at", Section(output, "tap Bubble9", "wait"));
         Assert.Contains("crate at", Section(output, "tap Bubble9", "wait"));
+        Assert.Contains("Replay is not shown", Section(output, "tap Replay", "tap Home"));
         Assert.Contains("lLottery shown disabled", Section(output, "tap Home"));
         Assert.Contains("text CardRarity: RARE", output);
         Assert.Contains("Bubble13", Last(output, "buttons"));
@@ -180,6 +182,10 @@ show", Onboarded());
     [Fact]
     public void J7_AbilitiesActWhenUnlockedAndCharged()
     {
+        string locked = Play("hook Hooks.QuickAbilities\ntap Play\nwait 1.5\ntap Catch\nwait 1\nshow", Onboarded());
+        Assert.Contains("Catch is disabled", locked);
+        Assert.Equal("470 250", Last(locked, "pet at"));
+
         string save = Onboarded("\"PetData\": {\"level\": 30}");
         string output = Play(@"hook Hooks.QuickAbilities
 tap Play
@@ -193,6 +199,7 @@ show
 tap Collect
 wait 3
 show", save);
+        Assert.Contains("Shoot is disabled", Section(output, "tap Play", "wait 0.9"));
         Assert.Equal("0", Last(Section(output, "wait 0.9", "wait 0.1"), "score"));
         Assert.NotEqual("0", Last(Section(output, "wait 1.5", "tap Collect"), "score"));
         Assert.DoesNotContain("crate at", Section(output, "tap Collect"));

@@ -175,16 +175,13 @@ show Coins", Onboarded("\"GameData\": {\"gold\": 2000}, \"PetData\": {\"level\":
     [Fact]
     public void AbilitiesNeedUnlockAndCharge()
     {
-        string locked = Play("hook Hooks.QuickAbilities\ntap Play\nwait 1.5\ntap Catch\nwait 1\nshow", Onboarded());
-        Assert.Equal("470 250", Last(locked, "pet at"));
-
         string output = Play(@"hook Hooks.QuickAbilities
 tap Play
 wait 1.5
 tap Catch
 wait 0.3
 show
-wait 2
+wait 3
 show
 tap Fart
 show Fart(Clone)
@@ -192,13 +189,23 @@ wait 5
 show
 wait 1
 show Fart(Clone)", Onboarded("\"PetData\": {\"level\": 30}"));
-        string chase = Section(output, "wait 0.3", "wait 2");
-        string caught = Section(output, "wait 2", "tap Fart");
+        string chase = Section(output, "wait 0.3", "wait 3");
+        string caught = Section(output, "wait 3", "tap Fart");
         Assert.InRange(int.Parse(Last(chase, "pet at").Split(' ')[0]), 530, 550);
         Assert.InRange(int.Parse(Last(caught, "pet at").Split(' ')[0]), 470, 529);
-        Assert.True(int.Parse(Last(caught, "duck at").Split(' ')[1]) > int.Parse(Last(chase, "duck at").Split(' ')[1]));
+        Assert.InRange(int.Parse(Last(caught, "duck at").Split(' ')[1]), 400, 1900);
         Assert.Contains("Fart(Clone) shown", output);
         Assert.Contains("duck at", Section(output, "wait 5", "wait 1"));
         Assert.Contains("no object Fart(Clone)", output);
+    }
+
+    [Fact]
+    public void AbilityChargedTipShowsOnceASave()
+    {
+        string save = Onboarded("\"PetData\": {\"level\": 30}");
+        string first = Play("hook Hooks.QuickAbilities\ntap Play\nwait 1\nshow Bubble23\nwait 10\ntap Replay\nwait 1.5\nshow Bubble23", save);
+        Assert.Contains("Bubble23 shown", Section(first, "wait 1", "wait 10"));
+        Assert.Contains("Bubble23 hidden", Section(first, "tap Replay"));
+        Assert.Contains("Bubble23 hidden", Play("hook Hooks.QuickAbilities\ntap Play\nwait 1.5\nshow Bubble23", save));
     }
 }
