@@ -24,6 +24,8 @@ public class SceneBuilder
     public void Build()
     {
         Host.BeginScene();
+        // The game data wakes first, so the screens find it from their first OnEnable.
+        Obj("GameData").AddComponent<GameDataScript>();
 
         GameObject cam = Obj("Main Camera", null, "MainCamera");
         cam.AddComponent<Camera>().orthographicSize = 10;
@@ -303,8 +305,7 @@ public class SceneBuilder
         Btn("OptionsClose", optionsUi.Overlay, optionsUi.CloseOverlay);
         optionsUi.Overlay.SetActive(false);
 
-        // Data, store, audio and tutorial come after the menu: its first OnEnable finds no data.
-        Obj("GameData").AddComponent<GameDataScript>();
+        // Store, audio and tutorial come after the menu.
         IapStageScript iap = Obj("Iap").AddComponent<IapStageScript>();
         optionsUi.RestoreBtnGo = Btn("Restore", optionsUi.Overlay, iap.RestorePurchases);
 
@@ -360,8 +361,8 @@ public class SceneBuilder
         return player;
     }
 
-    // The skin holders are not the "PetMesh"-tagged objects: SetPetSkin hides those and then
-    // finds its holder among active objects.
+    // The skin holders are the "PetMesh"-tagged objects: SetPetSkin hides them all and shows the
+    // chosen one.
     PetScript BuildPet(GameObject parent, GameObject snowball, GameObject player)
     {
         GameObject root = Obj("Pet", parent);
@@ -369,7 +370,7 @@ public class SceneBuilder
         root.AddComponent<BoxCollider2D>();
         pet.Snowball = snowball;
         pet.player = player;
-        foreach (string skin in PetSkins) Path(root, "PetAnimTransforms/" + skin + "_GameMesh");
+        foreach (string skin in PetSkins) Path(root, "PetAnimTransforms/" + skin + "_GameMesh").tag = "PetMesh";
         return pet;
     }
 

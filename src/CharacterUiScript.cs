@@ -613,6 +613,7 @@ void OnPurchaseFlowFinishedAction (UM_PurchaseResult result) {
     public IEnumerator takeShoot()
     {
         yield return new WaitForEndOfFrame();
+        if (mapScreen != null) Destroy(mapScreen);
         mapScreen = new Texture2D(Screen.width, Screen.height, TextureFormat.RGB24, false);
         mapScreen.ReadPixels(new Rect(0, 0, Screen.width, Screen.height), 0, 0); //(0, 0) is left bottom corner of the screen
         mapScreen.Apply();

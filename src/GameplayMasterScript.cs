@@ -302,9 +302,9 @@ public class GameplayMasterScript : MonoBehaviour
             {
                 if (Ammo == 0)
                 {
-                    // Checking the label before it is shown means onOutOfAmmo is raised once per
+                    // Checking the tube before it turns red means onOutOfAmmo is raised once per
                     // empty spell, not every frame.
-                    if (!lowAmmoText.gameObject.activeSelf) { if (onOutOfAmmo != null) { onOutOfAmmo(); } }
+                    if (ammoTubeLeftSprite.GetComponent<SpriteRenderer>().color != Color.red) { if (onOutOfAmmo != null) { onOutOfAmmo(); } }
                     lowAmmoText.gameObject.SetActive(true);
                     lowAmmoText.text = "<#DD1515FF>" + LocalizationEditor.LEManager.Get(LocalizationEditor.LEKeys.outOfAmmo) + "\n<size=80%><#AAA6D2FF>" + LocalizationEditor.LEManager.Get(LocalizationEditor.LEKeys.collectsnow);
                     ammoTubeLeftSprite.GetComponent<SpriteRenderer>().color = Color.red;
@@ -607,7 +607,9 @@ public class GameplayMasterScript : MonoBehaviour
         yield return new WaitForEndOfFrame();
 
 
-        // Reads the whole back buffer, which is only complete after WaitForEndOfFrame.
+        // Reads the whole back buffer, which is only complete after WaitForEndOfFrame; the last
+        // round's shot is released first.
+        if (mapScreen != null) Destroy(mapScreen);
         mapScreen = new Texture2D(Screen.width, Screen.height, TextureFormat.RGB24, false);
         mapScreen.ReadPixels(new Rect(0, 0, Screen.width, Screen.height), 0, 0);
         mapScreen.Apply();

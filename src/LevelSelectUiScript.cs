@@ -26,9 +26,10 @@ public class LevelSelectUiScript : MonoBehaviour {
     public void OnEnable()
     {
         // OnEnable can run before game data is loaded on first activation, so it only refreshes
-        // when data exists; Start covers the first display.
+        // when data exists, from the saved level; Start covers the first display.
         if (GameDataScript.gameData != null)
         {
+            currentLevel = GameDataScript.gameData.currentLevel;
             SetLevel(currentLevel);
         }
     }

@@ -55,7 +55,7 @@ public class LotteryUiScript : MonoBehaviour {
         animCard = card.GetComponent<Animator>();
 
         card.SetActive(false);
-        packPriceTextfield = buyPackButton.gameObject.GetComponentInChildren<TextMeshProUGUI>();
+        packPriceTextfield = buyPackButton.gameObject.GetComponentInChildren<TextMeshProUGUI>(true);
         packPriceTextfield.text = cardPackCost.ToString();
 
         if (GameDataScript.Coins < cardPackCost)

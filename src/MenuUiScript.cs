@@ -341,6 +341,9 @@ public class MenuUiScript : MonoBehaviour
 
     public void indicatorUpdates()
     {
+        // Before Start has cached the sibling screen scripts there is nothing to check; Start runs
+        // these checks itself.
+        if (lotteryScript == null) return;
         CheckForNewLotteryScreenStuff();
         CheckForNewPetScreenStuff();
         CheckForNewCharacterScreenStuff();

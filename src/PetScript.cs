@@ -242,9 +242,9 @@ public class PetScript : MonoBehaviour
             mesh.SetActive(false);
         }
 
-        // Only the mesh named after the current skin is found under this path; every tagged pet
-        // mesh is hidden first.
-        GameObject desiredMesh = GameObject.Find("Pet/PetAnimTransforms/" + petSkinsList[petData.petSkin] + "_GameMesh");
+        // Only the mesh named after the current skin is found under this pet's path; every tagged
+        // pet mesh is hidden first, so the lookup has to reach inactive children.
+        GameObject desiredMesh = transform.Find("PetAnimTransforms/" + petSkinsList[petData.petSkin] + "_GameMesh").gameObject;
         desiredMesh.SetActive(true);
 
         petData.breed = petBreedList[petData.petSkin];

@@ -4,6 +4,8 @@ public class SnowPfxScript : MonoBehaviour {
 
 	// Use this for initialization
 	void Start () {
+		// Destroys the effect shortly before its particle duration ends, seen by a camera or not.
+		Destroy (gameObject, gameObject.GetComponent<ParticleSystem>().duration - 0.1f);
 	}
 	
 	// Update is called once per frame
@@ -12,8 +14,7 @@ public class SnowPfxScript : MonoBehaviour {
 
 	public void OnBecameVisible()
 	{
-		// Destroys the effect shortly before its particle duration ends; this only starts once
-		// some camera renders it.
+		// Schedules the same destroy as Start once a camera renders the effect.
 		Destroy (gameObject, gameObject.GetComponent<ParticleSystem>().duration - 0.1f);
 	}
 

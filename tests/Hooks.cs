@@ -22,6 +22,7 @@ public static class Hooks
     public static void Score1000() { Find<GameplayMasterScript>().score = 1000; }
     public static void Ammo1() { GameplayMasterScript.Ammo = 1; }
     public static void Ammo95() { GameplayMasterScript.Ammo = 95; }
+    public static void LogOutOfAmmo() { GameplayMasterScript.onOutOfAmmo += () => Debug.Log("out of ammo event"); }
     public static void PayPet2() { UM_InAppPurchaseManager.MarkPaidForTest("pet2"); }
     public static void PaySet3() { UM_InAppPurchaseManager.MarkPaidForTest("hatchar3"); }
 

@@ -45,6 +45,7 @@ public class JobTests
         string save = Onboarded();
         Assert.Contains("Daily", Last(Play("show", save), "buttons"));
         Assert.Contains("\"isNewDay\": true", Saved(save));
+        Assert.DoesNotContain("Exception", fresh + Play("show", save));
     }
 
     [Fact]
@@ -212,6 +213,8 @@ show", save);
         string save = Onboarded("\"PetData\": {\"newSkins\": [false, false, false, false, false, false, false, false, true], \"unlockedSkins\": [true, false, false, false, false, false, false, false, true]}");
         string output = Play(@"tap lPet
 tap PetNext
+show husky_GameMesh
+show dog_GameMesh
 show PetDescription
 show PetBuy
 tap PetBuy
@@ -231,6 +234,8 @@ show PetBuy
 tap lChar
 tap lPet
 show PetDescription", save);
+        Assert.Contains("husky_GameMesh shown", output);
+        Assert.Contains("dog_GameMesh hidden", output);
         Assert.Contains("PetDescription shown: Name: <b>Blue</b>", output);
         Assert.Contains("PetBuy shown enabled: 0.99", output);
         Assert.Contains("purchase pet2 not paid", output);
@@ -343,6 +348,7 @@ tap Leaderboards", save);
         Assert.Contains("Play hidden", output);
         Assert.Contains("LevelName shown: MEADOWS", output);
         Assert.Contains("\"currentLevel\": 1", Saved(save));
+        Assert.Contains("LevelName shown: BLIZZARD", Play("show LevelName", save));
         Assert.Contains("show leaderboards", output);
     }
 

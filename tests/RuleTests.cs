@@ -48,7 +48,8 @@ public class RuleTests
     [Fact]
     public void AmmoWarningsEmptyThrowsAndCrates()
     {
-        string output = Play(@"tap Play
+        string output = Play(@"hook Hooks.LogOutOfAmmo
+tap Play
 hook Hooks.Ammo1
 wait 0.1
 show LowAmmo
@@ -66,6 +67,7 @@ wait 4
 show Bubble22", Onboarded());
         Assert.Contains("LowAmmo shown: LOW ON SNOWBALLS", output);
         Assert.Contains("LowAmmo shown: <#DD1515FF>OUT OF SNOWBALLS", output);
+        Assert.Single(output.Split("out of ammo event").Skip(1));
         Assert.Contains("Bubble22 shown", output);
         Assert.Equal("0", Last(Section(output, "wait 0.2", "swipe"), "ammo"));
         Assert.DoesNotContain("snowball at", Section(output, "wait 0.2", "swipe"));

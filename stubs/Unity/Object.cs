@@ -91,15 +91,16 @@ namespace UnityEngine
 
         public T GetComponent<T>() => components.OfType<T>().FirstOrDefault();
 
-        // Self first, then children depth first; only objects active in the hierarchy, as Unity.
-        public T GetComponentInChildren<T>()
+        // Self first, then children depth first; only objects active in the hierarchy unless
+        // includeInactive, as Unity.
+        public T GetComponentInChildren<T>(bool includeInactive = false)
         {
-            if (!activeInHierarchy) return default;
+            if (!includeInactive && !activeInHierarchy) return default;
             var own = GetComponent<T>();
             if (own != null) return own;
             foreach (var child in transform.children)
             {
-                var found = child.gameObject.GetComponentInChildren<T>();
+                var found = child.gameObject.GetComponentInChildren<T>(includeInactive);
                 if (found != null) return found;
             }
             return default;
